@@ -65,10 +65,10 @@ public class EnemyBehaviourController : MonoBehaviour
     }
     void Start()
     {
-        _InitializeEnemyDot();
         _forceStrength = 0;
         sizeIncrease = GlobalConstantManager._instance.PLAYER_ENEMY_SIZE_INCREASE_VALUE;
         sizeDecrease = GlobalConstantManager._instance.PLAYER_ENEMY_DECREASE_SIZE_VALUE_PER_DOT;
+        _InitializeEnemyDot();
           // Looking begins one second after GameManager reports the game started.
           StartCoroutine(WaitForGameStart());
            

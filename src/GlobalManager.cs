@@ -67,7 +67,14 @@ public class GlobalManager : MonoBehaviour {
     }
 	void Start () 
 	{
-    
+        if (!GCIsInitialized)
+        {
+            GCIsInitialized = true;
+
+            IOSSocialManager.OnFacebookPostResult += HandleOnFacebookPostResult;
+            IOSSocialManager.OnTwitterPostResult += HandleOnTwitterPostResult;
+            IOSSocialManager.OnInstagramPostResult += HandleOnInstagramPostResult;
+        }
 	}
 
     public void initGameCenter()

@@ -37,6 +37,7 @@ public class IAP_MANAGER : MonoBehaviour {
 			AndroidInAppPurchaseManager.Client.AddProduct(REMOVE_ADS);
 			AndroidInAppPurchaseManager.ActionProductPurchased  += OnProductPurchased;
 			AndroidInAppPurchaseManager.ActionBillingSetupFinished +=  OnBillingConnected;
+			PaymentManager.OnTransactionComplete += OnTransactionComplete;
 			AndroidInAppPurchaseManager.Client.Connect();
 
             IsInitialized = true;

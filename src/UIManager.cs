@@ -350,7 +350,7 @@ public class UIManager : MonoBehaviour {
 
     public void GoHome()
     {
-		SceneFadeInOut._instance._LoadScene("GAMEPLAY");
+		SceneFadeInOut._instance._LoadScene("HOME");
     }
 
     public void _OnClickHome()
