@@ -27,10 +27,11 @@ public abstract class GameTest : IDisposable
 		File.Delete(prefs);
 	}
 
-	protected void Restart()
+	protected void Restart(Action beforeStart = null)
 	{
 		ResetStatics();
 		PlayerPrefs.path = prefs;
+		beforeStart?.Invoke();
 		UnityEngine.Random.InitState(7);
 		Program.Start();
 		Engine.Run(3);
