@@ -147,9 +147,9 @@ public static class Scenes
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
 		camera.AddComponent<Camera>().orthographicSize = 10;
-		CameraFollow follow = camera.AddComponent<CameraFollow>();
 		AdjustCameraRatio ratio = camera.AddComponent<AdjustCameraRatio>();
 		Set(ratio, "sizeScreenTarget", new TargetScreenSize { width = 9, height = 16 });
+		CameraFollow follow = camera.AddComponent<CameraFollow>();
 
 		// The borders are laid out for a scale of one, which GamePlayAreaManager sets to the play
 		// area's size: walls at +-3 local units.
@@ -205,6 +205,7 @@ public static class Scenes
 		manager._timerPanel = Ui("TimerPanel", ui);
 		Timer timer = manager._timerPanel.AddComponent<Timer>();
 		timer._TimerText = Label("TimerText", manager._timerPanel.transform);
+		Btn("TimeBonusButton", manager._timerPanel.transform, timer._GiveTimeBonus);
 		manager._timerPanel.SetActive(false);
 		manager._enemyScoreBoard = boardPanel;
 		manager._challengeSlider = Ui("ChallengeSlider", ui);
@@ -217,8 +218,7 @@ public static class Scenes
 		manager.testSquare = Img("TestSquare", ui);
 		manager._GOScreenshot = Ui("Screenshot", ui);
 
-		// The game-over screen. The video button starts active: its label is looked up before
-		// the button is shown.
+		// The game-over screen.
 		manager._gameOverPanel = Ui("GameOverPanel", ui);
 		Transform over = manager._gameOverPanel.transform;
 		manager._gameOverTitle = Label("GameOverTitle", over);
@@ -251,7 +251,7 @@ public static class Scenes
 		manager._playWihtNewButton = Btn("PlayWithNewButton", unlockPanel.transform, manager._OnClickPlayWithNew);
 		Btn("CloseUnlockButton", unlockPanel.transform, manager._OnClickCloseEmojiUnlock);
 		unlockPanel.SetActive(false);
-		foreach (Button button in new[] { manager._replayButton, manager._reviveButton, manager._replayButtonSmall, manager._giftButton, manager._unlockButton, manager._noThanksButton })
+		foreach (Button button in new[] { manager._replayButton, manager._reviveButton, manager._videoRewardButton, manager._replayButtonSmall, manager._giftButton, manager._unlockButton, manager._noThanksButton })
 		{
 			button.gameObject.SetActive(false);
 		}
@@ -282,8 +282,8 @@ public static class Scenes
 		enemies._nickNamePrefab.AddComponent<FixRotation>();
 		Label("NicknameText", enemies._nickNamePrefab.transform);
 
-		// The debug overlay, with the taps counter and the bonus and tap controls of the timed and
-		// moves rounds.
+		// The debug overlay, with the taps counter of the moves round; its tap button shows with the
+		// score during a round.
 		GameObject debugPanel = Ui("DebugPanel", ui);
 		DebugOutput debug = debugPanel.AddComponent<DebugOutput>();
 		debug._fpsText = Label("Fps", debugPanel.transform);
@@ -295,8 +295,7 @@ public static class Scenes
 		debug._shareString = Label("ShareString", debugPanel.transform);
 		TapsCount taps = debugPanel.AddComponent<TapsCount>();
 		taps._tapCountText = debug._tapsText;
-		Btn("TapButton", debugPanel.transform, taps.DecreaseTapCount);
-		Btn("TimeBonusButton", debugPanel.transform, timer._GiveTimeBonus);
+		Btn("TapButton", manager._scorePanel.transform, taps.DecreaseTapCount);
 
 		Go("AndroidInput").AddComponent<AndroidInput>();
 	}

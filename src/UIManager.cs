@@ -201,8 +201,8 @@ public class UIManager : MonoBehaviour {
 
             case GameOverButton.VideoReward:
 
-                _videoRewardButton.GetComponentInChildren<Text>().text = "+" + _currentCrystalReward.ToString();
                 _videoRewardButton.gameObject.SetActive(true);
+                _videoRewardButton.GetComponentInChildren<Text>().text = "+" + _currentCrystalReward.ToString();
                 _replayButtonSmall.gameObject.SetActive(true);
 
                 _replayButton.gameObject.SetActive(false);
