@@ -80,8 +80,6 @@ public static class Scenes
 		menu.mainStaticPanel = Ui("StaticPanel", area);
 		menu._playerName = Label("PlayerName", menu.mainStaticPanel.transform);
 		menu._endlessBestScore = Label("BestScore", menu.mainStaticPanel.transform);
-		menu._timeAttackBestScore = Label("TimeAttackBestScore", menu.mainStaticPanel.transform);
-		menu._movesBestScore = Label("MovesBestScore", menu.mainStaticPanel.transform);
 		menu.crystalsAmountText = Label("Crystals", menu.mainStaticPanel.transform);
 		Ui("LogoDot", menu.mainStaticPanel.transform).AddComponent<LogoDotRotation>();
 
@@ -93,7 +91,6 @@ public static class Scenes
 		Button shop = Animated(Btn("ShopButton", main, menu._OnclickOpenShop));
 		ShopButton shopButton = shop.gameObject.AddComponent<ShopButton>();
 		shopButton.tattoo = Img("SelectedSkin", shop.transform).gameObject;
-		shopButton.attantion = Ui("Attention", shop.transform);
 		Animated(Btn("LeaderboardsButton", main, menu._OnClickLeaderBoards));
 		Animated(Btn("RateUsButton", main, menu._OnClickRateUs));
 		Animated(Btn("ChangeNameButton", main, menu._OnclickChangeName));
@@ -191,7 +188,6 @@ public static class Scenes
 		PointGrabber grabber = ball.AddComponent<PointGrabber>();
 		grabber._playerGrowAnim = ball.AddComponent<Animator>();
 		grabber._magnetAnimator = Go("MagnetEffect", ball.transform).AddComponent<Animator>();
-		grabber._DisplayEffectGameOver = Go("GameOverEffect", ball.transform);
 		follow.target = ball.transform;
 
 		Go("GameManager").AddComponent<GameManager>().player = ball;
@@ -215,8 +211,6 @@ public static class Scenes
 		manager.challengeDescription = Label("ChallengeDescription", manager._challengeSlider.transform);
 		manager._gamePlayInstructionText = Label("InstructionText", ui);
 		manager._gamePlayInstructionText.gameObject.AddComponent<Animator>().enabled = false;
-		manager.testSquare = Img("TestSquare", ui);
-		manager._GOScreenshot = Ui("Screenshot", ui);
 
 		// The game-over screen.
 		manager._gameOverPanel = Ui("GameOverPanel", ui);
@@ -229,7 +223,6 @@ public static class Scenes
 		manager._reviveButton = Btn("ReviveButton", over, manager._OnClickRevive);
 		FillUpTimer fill = manager._reviveButton.gameObject.AddComponent<FillUpTimer>();
 		fill.loadingBar = Img("ReviveBar", manager._reviveButton.transform);
-		fill.continueText = Label("ContinueText", manager._reviveButton.transform, "CONTINUE?");
 		Set(fill, "speed", 20f);
 		manager._videoRewardButton = Btn("VideoRewardButton", over, manager._OnClickReward);
 		Label("VideoRewardText", manager._videoRewardButton.transform);
@@ -291,8 +284,6 @@ public static class Scenes
 		debug._crystalText = Label("CrystalsOnBoard", debugPanel.transform);
 		debug._tapsText = Label("Taps", debugPanel.transform);
 		debug._iapText = Label("AdsRemoved", debugPanel.transform);
-		debug._screenSize = Label("ScreenSize", debugPanel.transform);
-		debug._shareString = Label("ShareString", debugPanel.transform);
 		TapsCount taps = debugPanel.AddComponent<TapsCount>();
 		taps._tapCountText = debug._tapsText;
 		Btn("TapButton", manager._scorePanel.transform, taps.DecreaseTapCount);
