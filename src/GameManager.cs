@@ -166,7 +166,7 @@ public class GameManager : MonoBehaviour
 		if (_canShowAds == true)
 		{
 			
-			if (ScoreManager._instance._GetCurrentScore () >= GlobalManager._instance.Minimum_Revive_Score && showedRevive != true && _showRestart != true)
+			if (ScoreManager._instance._GetCurrentScore () >= GlobalManager._instance.Minimum_Revive_Score && showedRevive != true)
 			{
 				if (_tempDeathCount % GlobalManager._instance.Show_Video_After_Games == 0 || _tempDeathCount % GlobalManager._instance.Show_Intestitial_After_Games == 0)
 				{

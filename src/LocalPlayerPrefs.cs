@@ -596,9 +596,9 @@ public class LocalPlayerPrefs : MonoBehaviour
 
 	/// <summary>
 	/// TattooManager._instance and its _tattoosList must be set before this runs. A missing array
-	/// gets all zeros. A stored array shorter than the list is rebuilt from each tattoo's
-	/// _unlockStatus, so stored 10 with a list of 12 gives 12 entries. Otherwise the stored array
-	/// is kept, even if it is longer than the list.
+	/// gets all zeros. A stored array shorter than the list keeps its entries, and the new ones take
+	/// their tattoo's _unlockStatus, so stored 10 with a list of 12 gives 12 entries. Otherwise the
+	/// stored array is kept, even if it is longer than the list.
 	/// </summary>
 	void EmojiCheck (bool isAlreadyCreated = true)
 	{
@@ -614,10 +614,11 @@ public class LocalPlayerPrefs : MonoBehaviour
 
 		} else if (allEmogiLenght > unlockedEmojis.Length) {
 			//there are new emojis availabe so increse the length of the array
+			int[] savedEmojis = unlockedEmojis;
 			unlockedEmojis = new int[allEmogiLenght];
 			for (int i = 0; i < unlockedEmojis.Length; i++) {
 				//checkign if emoji is unlocked or not
-				if (TattooManager._instance._tattoosList [i]._unlockStatus) {
+				if (i < savedEmojis.Length ? savedEmojis [i] == 1 : TattooManager._instance._tattoosList [i]._unlockStatus) {
 					unlockedEmojis [i] = 1;
 				} else {
 					unlockedEmojis [i] = 0;

@@ -43,6 +43,7 @@ public class TapsCount : MonoBehaviour {
 			RigidbodyConstraints2D.FreezeAll;
 		// The player must have at least two children.
 		PlayerController._instance.gameObject.transform.GetChild(1).gameObject.SetActive(true);
+		ScoreManager._instance.GameoverPlace = 0;
 		// Invoked by name, so renaming _GameOverNow breaks the delayed call.
 		Invoke ("_GameOverNow", 1f);
 	}

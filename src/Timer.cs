@@ -57,6 +57,7 @@ public class Timer : MonoBehaviour
 		PlayerController._instance.gameObject.GetComponent<Rigidbody2D> ().constraints = 
 			RigidbodyConstraints2D.FreezeAll;
 		PlayerController._instance.gameObject.transform.GetChild (1).gameObject.SetActive (true);
+		ScoreManager._instance.GameoverPlace = 0;
 		// Invoked by name, so renaming _GameOverNow breaks it.
 		Invoke ("_GameOverNow", 1f);
 	}

@@ -302,14 +302,18 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
-	public void GiftDueWithAHighScoreIsTheOneOffer()
+	public void GiftDueWithAHighScoreOffersReviveAndNoThanksLeavesTheGift()
 	{
 		SavedProgress(p => p.TotalDeaths = 2);
 		Play();
 		Eat(5);
 		Die();
-		Assert.True(Shown("GiftButton"));
+		Assert.True(Shown("ReviveButton") && Shown("NoThanksButton"));
+		Click("NoThanksButton");
 		Assert.False(Shown("ReviveButton"));
+		Assert.True(Shown("GiftButton"));
+		Click("GiftButton");
+		Assert.Equal("+ 50", Label("RewardText"));
 	}
 
 	[Fact]

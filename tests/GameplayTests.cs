@@ -322,6 +322,8 @@ public class GameplayTests : GameTest
 		Assert.False(UIManager._instance._gameOverPanel.activeSelf);
 		Wait(1);
 		Assert.True(GameOverShown("GAME OVER"));
+		// The place when time ran out is kept: last of eight, with no dots eaten.
+		Assert.True(Recorded("analytics: design v1:game_end:leaderboard 8"));
 	}
 
 	// ---- rules the jobs rest on ----

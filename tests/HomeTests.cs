@@ -137,6 +137,14 @@ public class HomeTests : GameTest
 		Program.Key(KeyCode.G);
 		Wait(2);
 		Assert.DoesNotContain(Engine.Records, r => r.StartsWith("sound:"));
+
+		// After a restart the icons follow the saved settings, without vibrating.
+		Restart();
+		Engine.Records.Clear();
+		OpenSettings();
+		vibrate = Find<VibrateButtonStateChecker>("VibrateButton");
+		Assert.True(!vibrate.vibOn.activeSelf && vibrate.vibOff.activeSelf);
+		Assert.False(Recorded("vibrate: "));
 	}
 
 	[Fact]
@@ -316,9 +324,10 @@ public class HomeTests : GameTest
 	[Fact]
 	public void TheUnlockedSkinsArrayGrowsWhenTattoosAreAdded()
 	{
-		PlayerPrefsElite.SetIntArray("unlockedEmojis", new[] { 0, 0, 0 }); // saved when there were three
+		PlayerPrefsElite.SetIntArray("unlockedEmojis", new[] { 1, 0, 1 }); // saved when there were three
 		Restart();
-		Assert.Equal(6, Prefs.UnlockedEmojis.Length);
+		Assert.Equal(new[] { 1, 0, 1, 0, 0, 0 }, Prefs.UnlockedEmojis);
+		Assert.True(TattooManager._instance._tattoosList[2]._unlockStatus);
 		Assert.Equal(6, PlayerPrefsElite.GetIntArray("unlockedEmojis").Length);
 		Assert.DoesNotContain(Engine.Records, r => r.StartsWith("exception"));
 	}

@@ -131,16 +131,19 @@ namespace UnityEngine
             }
         }
 
+        // Objects created in a Start start too, before the frame's physics and updates.
         static void RunStarts()
         {
             pendingStarts.RemoveAll(b => b.destroyed);
-            foreach (var b in pendingStarts.ToArray())
+            var ready = pendingStarts.FindAll(b => b.onEnabled);
+            foreach (var b in ready)
             {
                 if (b.destroyed || !b.onEnabled) continue;
                 pendingStarts.Remove(b);
                 b.started = true;
                 Send(b, "Start");
             }
+            if (ready.Count > 0) RunStarts();
         }
 
         // ---- lifecycle ----
