@@ -327,6 +327,7 @@ public class ChallengeManager : MonoBehaviour {
 			// After most cases the panel is also shown here, so ShowChallenges may be called
 			// twice.
 			UIManager._instance.ShowChallenges ();
+			return;
 		}
 
 		// Range goals and goals already counted this round are not checked again while playing.

@@ -80,10 +80,11 @@ public class EnemyBehaviourController : MonoBehaviour
          Invoke ("StartLooking", 1);
     }
     void StartLooking(){
-        // Stopping by string name only affects coroutines started by string; the ones here start
-        // from IEnumerator calls.
-        StopCoroutine("EmulateMouseDown");
-        StopCoroutine("WaitAfterShooting");
+        // A charge or wait still running is dropped, and the dot is freed from it.
+        StopAllCoroutines();
+        isShoothing = false;
+        _EnemyRigidbody2D.constraints = RigidbodyConstraints2D.None;
+        _UnfillForceImage();
         _enemyDecissionMaking._NearByObjectLookUP(_defaultLookupRadius);
     }
     void ChangeTargetToPlayer(){
@@ -98,6 +99,7 @@ public class EnemyBehaviourController : MonoBehaviour
                 _targetGO = _nearByPlayerObj;
                 _distanceToRayCast = Vector2.Distance(transform.position, _targetGO.transform.position) + 5f;
                 _shouldRunAway = true;
+                _RayCastNow = true;
         }
         else
         {
@@ -477,6 +479,8 @@ public class EnemyBehaviourController : MonoBehaviour
         this.transform.position = RandomnessManager._instance._ResetEnemyPos();
         this.transform.localScale = _initialScalae;
         _myScore=0;
+        sizeIncrease = GlobalConstantManager._instance.PLAYER_ENEMY_SIZE_INCREASE_VALUE;
+        _InitializeEnemyDot();
         _enemyDecissionMaking.ResetLookup();
         _EndRaycasting();
         StartLooking();

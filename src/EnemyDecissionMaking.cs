@@ -107,12 +107,12 @@ public class EnemyDecissionMaking : MonoBehaviour
 			// objects.
 			if (colliders[i].gameObject.name != gameObject.name && !colliders[i].gameObject.CompareTag("border") && colliders[i].gameObject.activeInHierarchy)
 			{
-				// _nearestOne is the smallest distance seen so far over all kinds, and the enemy
-				// and food checks below compare against it rather than against the current
-				// collider's own distance.
-				if (_nearestOne >= Vector2.Distance (transform.position, colliders [i].gameObject.transform.position))
+				// _nearestOne is the smallest distance seen so far over all kinds; the enemy and
+				// food checks below compare the current collider's own distance.
+				float _distance = Vector2.Distance (transform.position, colliders [i].gameObject.transform.position);
+				if (_nearestOne >= _distance)
 				{
-					_nearestOne = Vector2.Distance (transform.position, colliders [i].gameObject.transform.position);
+					_nearestOne = _distance;
 				}
 
 				if (colliders [i].gameObject.CompareTag ("player"))
@@ -130,18 +130,18 @@ public class EnemyDecissionMaking : MonoBehaviour
 				if(colliders[i].gameObject.CompareTag("enemy"))
 				{	
 					float _scaleDifference = GetScaleDifference(colliders[i].gameObject);
-					if (lowestNearbyEnemyDistance >= _nearestOne && thisEnemyVisible)
+					if (lowestNearbyEnemyDistance >= _distance && thisEnemyVisible)
 					{
 						_nearestEnemyGO = colliders[i].gameObject;
-						lowestNearbyEnemyDistance = _nearestOne;
+						lowestNearbyEnemyDistance = _distance;
 					}
 				}
 				if (colliders[i].gameObject.CompareTag("collectible_dot") || colliders [i].gameObject.CompareTag ("collectible_crystal"))
 				{
-					if (lowestNearbyFoodDistance >= _nearestOne)
+					if (lowestNearbyFoodDistance >= _distance)
 					{
 						_nearestDotGO = colliders[i].gameObject;
-						lowestNearbyFoodDistance = _nearestOne;
+						lowestNearbyFoodDistance = _distance;
 					}
 				}
 			}

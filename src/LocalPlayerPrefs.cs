@@ -86,12 +86,12 @@ public class LocalPlayerPrefs : MonoBehaviour
 
 		if (_instance != null) {
 			DestroyImmediate (gameObject);
+			return;
 		} else {
 			
 			_instance = this;
 			DontDestroyOnLoad (this.gameObject);
 		}
-		// Runs for every instance that wakes, including a duplicate destroyed just above.
 		setupVars ();
 	}
 
@@ -655,7 +655,7 @@ public class LocalPlayerPrefs : MonoBehaviour
 	public void UnlockRandomEmoji ()
 	{
 		List<int> emojiChoices = new List<int> ();
-		for (int i = 0; i < unlockedEmojis.Length; i++) {
+		for (int i = 0; i < TattooManager._instance._tattoosList.Length; i++) {
 			if (unlockedEmojis [i] == 0) {
 				emojiChoices.Add (i);
 			}

@@ -34,8 +34,8 @@ public class RandomnessManager : MonoBehaviour
 
     void Start()
 	{
-        // Awake already filled the pool, so every "playerCol" index appears twice from here on and
-        // can be handed out twice before a refill.
+        // Awake already filled the pool, so it is emptied first to hold each "playerCol" index once.
+        randomColorNumbers.Clear();
         RandomizeColors();
     }
 

@@ -51,6 +51,7 @@ public class ScoreBoard : MonoBehaviour
 		if (scoreboard.ContainsKey(name))
 		{
 			scoreboard.Remove(name);
+			Output();
 		}
 	}
 

@@ -108,7 +108,7 @@ public class UIManager : MonoBehaviour {
 
         float diagnInch = (diag / Screen.dpi);
 
-		info = string.Format("Sceen: width: {0}, height: {1}, diagonal: {2}", width, height, diagnInch);
+		info = string.Format("Sceen: width: {0}, height: {1}, diagonal: {2}", Screen.width, Screen.height, diagnInch);
 
         return info;
     }
@@ -553,6 +553,7 @@ public class UIManager : MonoBehaviour {
 
     IEnumerator OpenFacebookAndroid()
     {
+        mIsAppLeft = false;
         Application.OpenURL("fb://page/100000000000000");
         // After one second, a pause means the app link opened and the flag is just cleared;
         // otherwise the web page opens instead.
@@ -570,6 +571,7 @@ public class UIManager : MonoBehaviour {
 
     IEnumerator OpenFacebook()
     {
+        mIsAppLeft = false;
         Application.OpenURL("fb://profile/100000000000000");
         yield return new WaitForSeconds(1f);
 
@@ -585,6 +587,7 @@ public class UIManager : MonoBehaviour {
 
     IEnumerator OpenInstagram()
     {
+        mIsAppLeft = false;
         Application.OpenURL("instagram://user?username=sampleplaystudio");
         yield return new WaitForSeconds(1f);
 
@@ -600,6 +603,7 @@ public class UIManager : MonoBehaviour {
 
     IEnumerator OpenTwitter()
     {
+        mIsAppLeft = false;
         Application.OpenURL("twitter:///user?screen_name=sampleplaystudio"); // Open the app
 
         yield return new WaitForSeconds(1f);

@@ -145,14 +145,15 @@ public class UIScrollView : MonoBehaviour
         emojiButtons[1].transform.GetChild(0).gameObject.SetActive(fbReward);
         emojiButtons[1].transform.GetChild(2).gameObject.SetActive(fbReward);
         emojiButtons[1].transform.GetChild(3).gameObject.SetActive(!fbReward);
-        // This runs on every refresh, so each call adds one more listener to the Facebook button
-        // on top of the one added at creation.
+        // Removed first, so each refresh leaves the Facebook button a single listener.
+        emojiButtons[1].GetComponent<Button>().onClick.RemoveListener(_OnFbEmojiClick);
         emojiButtons[1].GetComponent<Button>().onClick.AddListener(_OnFbEmojiClick);
 
         bool instagramReward = TattooManager._instance._instagram_RewardCharacter._unlockStatus;
         emojiButtons[2].transform.GetChild(0).gameObject.SetActive(instagramReward);
         emojiButtons[2].transform.GetChild(2).gameObject.SetActive(instagramReward);
         emojiButtons[2].transform.GetChild(3).gameObject.SetActive(!instagramReward);
+        emojiButtons[2].GetComponent<Button>().onClick.RemoveListener(_OnInstagramEmojiClick);
         emojiButtons[2].GetComponent<Button>().onClick.AddListener(_OnInstagramEmojiClick);
 
         // Selection uses the same scheme as the button names: -3 default, -2 Facebook, -1
@@ -303,6 +304,7 @@ public class UIScrollView : MonoBehaviour
     {
         clicked = true;
 
+        mIsAppLeft = false;
         Application.OpenURL("fb://profile/100000000000000");
         yield return new WaitForSeconds(1f);
         // The flag is cleared here so the next attempt starts from false.
@@ -327,6 +329,7 @@ public class UIScrollView : MonoBehaviour
     {
         clicked = true;
 
+        mIsAppLeft = false;
         Application.OpenURL("fb://page/100000000000000");
         yield return new WaitForSeconds(1f);
         if (mIsAppLeft)
@@ -372,6 +375,7 @@ public class UIScrollView : MonoBehaviour
     {
         clicked = true;
 
+        mIsAppLeft = false;
         Application.OpenURL("instagram://user?username=samplestudio");
         yield return new WaitForSeconds(1f);
         if (mIsAppLeft)

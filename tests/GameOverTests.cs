@@ -62,6 +62,14 @@ public class GameOverTests : GameTest
 		Wait(0.1f);
 	}
 
+	// The host pauses and resumes the app, as a full-screen ad does.
+	static void PauseAndResume(MonoBehaviour screen)
+	{
+		var pause = screen.GetType().GetMethod("OnApplicationPause", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		pause.Invoke(screen, new object[] { true });
+		pause.Invoke(screen, new object[] { false });
+	}
+
 	// Sets saved progress on HOME, as a previous run would have left it.
 	void SavedProgress(Action<LocalPlayerPrefs> set)
 	{
@@ -173,6 +181,18 @@ public class GameOverTests : GameTest
 	}
 
 	[Fact]
+	public void UnlockTattooWithOnlyUnlistedSlotsLockedUnlocksNothing()
+	{
+		PlayerPrefsElite.SetIntArray("unlockedEmojis", new[] { 1, 1, 1, 1, 1, 1, 0 }); // saved when there were seven
+		Restart();
+		SavedProgress(p => p.Crystals = 100);
+		Play();
+		Die();
+		Assert.True(System.Threading.Tasks.Task.Run(() => Click("UnlockTattooButton")).Wait(5000), "the unlock never ends");
+		Assert.True(Saved.AllEmojisUnlocked);
+	}
+
+	[Fact]
 	public void ReplayHomeAndShopLeaveTheGameOverScreen()
 	{
 		Play();
@@ -206,6 +226,7 @@ public class GameOverTests : GameTest
 		Assert.True(Recorded("share: OMG! I scored 2 points in #CHARG.IO! Can you beat my score? https://itunes.apple.com/app/charg-io/id0000000000 (with image)"));
 		Assert.True(Recorded("share: Charg.io / OMG! I scored 2 points in #CHARG.IO! Can you beat my score? https://play.google.com/store/apps/details?id=com.example.chargiogame"));
 
+		PauseAndResume(UIManager._instance);
 		Click("LikeFacebookButton");
 		Assert.True(Recorded("url: fb://page/100000000000000"));
 		Assert.False(Recorded("url: http://www.facebook.com/sampleplaystudio"));
@@ -439,8 +460,12 @@ public class GameOverTests : GameTest
 		Die();
 		Assert.Equal(4, Saved.CurrentChallengeId);
 		Replay();
-		for (int dots = 0; dots < 400 && ScoreBoard._instance.playerPosition > 3; dots++)
-			Eat(1);
+		GameObject[] dots = DotSpawner._instance._spawnedPos.Where(g => g.CompareTag("collectible_dot")).ToArray();
+		for (int i = 0; i < 1000 && ScoreBoard._instance.playerPosition > 3; i++)
+		{
+			dots[i % dots.Length].transform.position = Ball.transform.position;
+			Engine.Frame();
+		}
 		DieAndDecline();
 		Assert.Equal(5, Saved.CurrentChallengeId);
 	}
@@ -514,6 +539,7 @@ public class GameOverTests : GameTest
 	public void ShopUnlocksTheSocialSkinsByVisitingTheirPages()
 	{
 		ClickAndLoad("ShopButton", "SHOP");
+		PauseAndResume(Object.FindObjectsOfType<UIScrollView>().Single());
 		Click("-2");
 		Assert.True(Recorded("url: fb://page/100000000000000"));
 		Wait(1.1f);

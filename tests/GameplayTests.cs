@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,6 +55,9 @@ public class GameplayTests : GameTest
 	static float Turn(float a, float b) => ((b - a) % 360 + 540) % 360 - 180;
 
 	static float AngleBetween(float a, float b) => System.Math.Abs(Turn(a, b));
+
+	// A field the inspector shows, read as the editor shows it.
+	static object Inspect(Component c, string field) => c.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
 
 	static bool GameOverShown(string title) => UIManager._instance._gameOverPanel.activeSelf && UIManager._instance._gameOverTitle.text == title;
 
@@ -370,6 +374,55 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void RivalsPickTheNearestPickupAndTheNearestRival()
+	{
+		Play();
+		// Before the first launch no rival looks by itself, so only the searches below choose.
+		Vector3 at = Ball.transform.position + new Vector3(0, 8, 0);
+		GameObject hunter = Rivals().OrderByDescending(r => r.transform.localScale.x).First();
+		hunter.transform.localScale = Vector3.one * 2;
+		hunter.transform.position = at;
+		foreach (Collider2D c in Physics2D.OverlapCircleAll(at, 7))
+			if (c.gameObject != hunter && !c.CompareTag("border"))
+				c.transform.position += new Vector3(40, 0, 0);
+		EnemyDecissionMaking eyes = hunter.GetComponent<EnemyDecissionMaking>();
+
+		// Each pair is in the order the search meets it, the farther one last.
+		GameObject[] dots = Object.FindObjectsOfType<Collider2D>().Where(c => c.CompareTag("collectible_dot")).Select(c => c.gameObject).Take(2).ToArray();
+		dots[0].transform.position = at + new Vector3(2.5f, 0, 0);
+		dots[1].transform.position = at + new Vector3(0, 4, 0);
+		eyes._NearByObjectLookUP(5);
+		Assert.Same(dots[0], Inspect(eyes, "_nearestDotGO"));
+
+		GameObject[] prey = Rivals().Where(r => r != hunter && r.transform.localScale.x < 1.2f).Take(2).ToArray();
+		prey[0].transform.position = at + new Vector3(-2.5f, 0, 0);
+		prey[1].transform.position = at + new Vector3(0, -4, 0);
+		Engine.Frame();
+		eyes._NearByObjectLookUP(5);
+		Assert.Same(prey[0], Inspect(eyes, "_nearestEnemyGO"));
+	}
+
+	[Fact]
+	public void ARivalEatenMidChargeComesBackFreshAndLeavesTheTopOfTheBoard()
+	{
+		Play();
+		Program.Hold(0.2f);
+		GameObject top = Rival(Rows()[0].Name);
+		Image bar = top.GetComponent<EnemyBehaviourController>()._ImageForceProgress;
+		for (int i = 0; i < 1200 && bar.fillAmount < 0.5f; i++)
+			Engine.Frame();
+		Ball.transform.localScale = top.transform.localScale;
+		Put(top, top.transform.localScale.x - 0.1f);
+		Engine.Frame();
+		Assert.Equal(1, top.transform.localScale.x);
+		Assert.True(bar.fillAmount < 0.1f);
+		Assert.NotEqual(top.name, Rows()[0].Name);
+		Pickup("collectible_dot").transform.position = top.transform.position;
+		Wait(0.05f);
+		Assert.Equal(1.1f, top.transform.localScale.x, 3);
+	}
+
+	[Fact]
 	public void ReachingFirstPlaceWinsTheRound()
 	{
 		Play();
@@ -429,6 +482,9 @@ public class GameplayTests : GameTest
 
 		int[] playerColours = Enumerable.Range(0, Constants._Colors.Length).Where(i => Constants._Colors[i].Color_Tag == "playerCol").ToArray();
 		Assert.Contains(Ball._GetCurrentPlayerColor(), playerColours);
+		// Each colour is in the pool once, so the draws before a refill all differ.
+		int[] round = Enumerable.Range(0, 3).Select(i => RandomnessManager._instance._GetRandomColor()).ToArray();
+		Assert.Equal(3, round.Distinct().Count());
 		int[] colours = Enumerable.Range(0, 60).Select(i => RandomnessManager._instance._GetRandomColor()).ToArray();
 		Assert.Equal(playerColours, colours.Distinct().OrderBy(i => i));
 	}

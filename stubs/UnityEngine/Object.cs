@@ -123,7 +123,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.root == routine) Engine.Stop(c); }
-        public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.methodName == methodName) Engine.Stop(c); }
+        public void StopAllCoroutines() { foreach (var c in routines.ToArray()) Engine.Stop(c); }
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.clock + time));
     }
