@@ -226,7 +226,6 @@ public class GameOverTests : GameTest
 		Assert.True(Recorded("share: OMG! I scored 2 points in #CHARG.IO! Can you beat my score? https://itunes.apple.com/app/charg-io/id0000000000 (with image)"));
 		Assert.True(Recorded("share: Charg.io / OMG! I scored 2 points in #CHARG.IO! Can you beat my score? https://play.google.com/store/apps/details?id=com.example.chargiogame"));
 
-		PauseAndResume(UIManager._instance);
 		Click("LikeFacebookButton");
 		Assert.True(Recorded("url: fb://page/100000000000000"));
 		Assert.False(Recorded("url: http://www.facebook.com/sampleplaystudio"));
