@@ -377,7 +377,7 @@ public class GameplayTests : GameTest
 	public void RivalsPickTheNearestPickupAndTheNearestRival()
 	{
 		Play();
-		// Before the first launch no rival looks by itself, so only the searches below choose.
+		// A rival's area is cleared, and each search below is read as soon as it is made.
 		Vector3 at = Ball.transform.position + new Vector3(0, 8, 0);
 		GameObject hunter = Rivals().OrderByDescending(r => r.transform.localScale.x).First();
 		hunter.transform.localScale = Vector3.one * 2;
