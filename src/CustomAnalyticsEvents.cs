@@ -57,11 +57,11 @@ public class CustomAnalyticsEvents : MonoBehaviour {
     /// Pads to two digits, so 5 becomes "05" and 12 stays "12". A negative id such as -3 also gets
     /// a zero, giving "0-3".
     /// </summary>
-    string IntToString(int levelId)
+    string IntToString(int challengeId)
     {
-        string s = levelId.ToString();
+        string s = challengeId.ToString();
 
-        if(levelId <= 9)
+        if(challengeId <= 9)
         {
             s = "0" + s;
         }

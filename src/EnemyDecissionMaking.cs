@@ -269,16 +269,16 @@ public class EnemyDecissionMaking : MonoBehaviour
 		if (targetGO)
 		{
 			float _scaleDifference = GlobalConstantManager._instance.SCALE_DIFFERENCE_TO_BOUNCE;
-			float thisObj = transform.localScale.x;
-			float otherObj = targetGO.gameObject.transform.localScale.x;
+			float thisScale = transform.localScale.x;
+			float otherScale = targetGO.gameObject.transform.localScale.x;
 			
-			if(thisObj >= otherObj)
+			if(thisScale >= otherScale)
 			{
-				_scaleDifference = otherObj/thisObj;
+				_scaleDifference = otherScale/thisScale;
 			}
 			else
 			{
-				_scaleDifference = thisObj/otherObj;
+				_scaleDifference = thisScale/otherScale;
 			}
 			
 			return _scaleDifference;

@@ -14,7 +14,7 @@ public class MagnetScript : MonoBehaviour {
 	/// adds and OnDisable removes, so a second enable without a disable would throw on the
 	/// duplicate key.
 	/// </summary>
-	static Dictionary<int, MagnetScript> levelFinished = new Dictionary<int, MagnetScript> ();
+	static Dictionary<int, MagnetScript> enabledMagnets = new Dictionary<int, MagnetScript> ();
 
 	private GameObject player;
 	private Rigidbody2D rb;
@@ -42,16 +42,16 @@ public class MagnetScript : MonoBehaviour {
 	}
 
 	void OnEnable () {
-		levelFinished.Add (GetInstanceID(), this);
+		enabledMagnets.Add (GetInstanceID(), this);
 		ResetMagnet();
 		StartCoroutine(WaitBuffer());
 	}
     void OnDisable () {
-        levelFinished.Remove (GetInstanceID());
+        enabledMagnets.Remove (GetInstanceID());
         ResetMagnet();
     }
 	static void OnSceneLoaded (Scene scene, LoadSceneMode mode) {
-		foreach (MagnetScript magnet in levelFinished.Values) {
+		foreach (MagnetScript magnet in enabledMagnets.Values) {
 			magnet.OnLevelFinishedLoading(scene, mode);
 		}
 	}

@@ -105,10 +105,10 @@ public class RandomnessManager : MonoBehaviour
     /// </summary>
     public Vector2 _GetRandomPOS(bool isEnemy = false)
     {
-        Vector2 enemyPosition = _GetRandomVector();
+        Vector2 position = _GetRandomVector();
         bool POSFound = true;
         _playerTransform = PlayerController._instance.transform;
-        if (isEnemy && Vector2.Distance(_playerTransform.position, enemyPosition) < 30)
+        if (isEnemy && Vector2.Distance(_playerTransform.position, position) < 30)
         {
             POSFound = false;
         }
@@ -120,14 +120,14 @@ public class RandomnessManager : MonoBehaviour
                 GameObject t = DotSpawner._instance._spawnedPos[i];
                 if (t.CompareTag("collectible_dot"))
                 {
-                    if (Vector2.Distance(t.transform.position, enemyPosition) < _distanceDelta)
+                    if (Vector2.Distance(t.transform.position, position) < _distanceDelta)
                     {
                         return _GetRandomPOS(isEnemy);
                     }
                 }
 				else if (isEnemy && t.CompareTag("enemy"))
 				{
-                    if (Vector2.Distance(t.transform.position, enemyPosition) < 15)
+                    if (Vector2.Distance(t.transform.position, position) < 15)
                     {
                         return _GetRandomPOS(isEnemy);
                     }
@@ -137,7 +137,7 @@ public class RandomnessManager : MonoBehaviour
 
         if (POSFound)
         {
-            return enemyPosition;
+            return position;
         }
         else
         {
@@ -154,15 +154,15 @@ public class RandomnessManager : MonoBehaviour
     {
         Vector2 finalVector;
         bool isPossible = true;
-        int temp = 0;
+        int attempts = 0;
         _playerTransform = PlayerController._instance.transform;
-        temp = 0;
+        attempts = 0;
         do
         {
             float xPos = Random.Range(GlobalConstantManager._instance.MAX_NEGATIVE_X, GlobalConstantManager._instance.MAX_POSITIVE_X);
             float yPos = Random.Range(GlobalConstantManager._instance.MAX_NEGATIVE_Y, GlobalConstantManager._instance.MAX_POSITIVE_Y);
             finalVector = new Vector2(xPos, yPos);
-            temp += 1;
+            attempts += 1;
             Vector3 POS = Camera.main.WorldToViewportPoint(finalVector);
             // Viewport 0..1 is the screen. The -1..2 range adds one full screen width and height
             // of margin on every side.
@@ -170,7 +170,7 @@ public class RandomnessManager : MonoBehaviour
             {
                 isPossible = false;
             }
-            if (temp > 100)
+            if (attempts > 100)
             {
                 isPossible = true;
             }

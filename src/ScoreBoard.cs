@@ -85,24 +85,24 @@ public class ScoreBoard : MonoBehaviour
 		// Ties keep their dictionary enumeration order, so equal scores have no set ranking.
 		var myList = scoreboard.OrderByDescending(pair => pair.Value);
 		bool foundPlayerPoints = false;
-		int temp = 0;
+		int index = 0;
 		foreach (KeyValuePair<string, int> pair in myList)
 		{
-			if (temp < scorePlace.Count)
+			if (index < scorePlace.Count)
 			{
-				scorePlace[temp].text = (temp + 1).ToString();
-				scoreName[temp].text = pair.Key;
+				scorePlace[index].text = (index + 1).ToString();
+				scoreName[index].text = pair.Key;
 				// Palette index 6 is the normal row colour and index 0 highlights the player.
 				// _Colors needs at least seven entries.
-				scorePlace[temp].color = GlobalConstantManager._instance._Colors[6].Color_Value;
-				scoreName[temp].color = GlobalConstantManager._instance._Colors[6].Color_Value;
+				scorePlace[index].color = GlobalConstantManager._instance._Colors[6].Color_Value;
+				scoreName[index].color = GlobalConstantManager._instance._Colors[6].Color_Value;
 
 				if (pair.Key == PlayerName)
 				{
-					playerPosition = temp + 1;
+					playerPosition = index + 1;
 					foundPlayerPoints = true;
-					scorePlace[temp].color = GlobalConstantManager._instance._Colors[0].Color_Value;
-					scoreName[temp].color = GlobalConstantManager._instance._Colors[0].Color_Value;
+					scorePlace[index].color = GlobalConstantManager._instance._Colors[0].Color_Value;
+					scoreName[index].color = GlobalConstantManager._instance._Colors[0].Color_Value;
 				}
 			}
 			// When the player falls below the visible rows, the player's place and name overwrite
@@ -111,8 +111,8 @@ public class ScoreBoard : MonoBehaviour
 			{
 				if (pair.Key == PlayerName)
 				{
-					playerPosition = temp + 1;
-					scorePlace.Last().text = (temp + 1).ToString();
+					playerPosition = index + 1;
+					scorePlace.Last().text = (index + 1).ToString();
 					scoreName.Last().text = pair.Key;
 					scorePlace.Last().color = GlobalConstantManager._instance._Colors[0].Color_Value;
 					scoreName.Last().color = GlobalConstantManager._instance._Colors[0].Color_Value;
@@ -125,7 +125,7 @@ public class ScoreBoard : MonoBehaviour
 			{
 				ScoreManager._instance._ChangeCurrentPlace(playerPosition);
 			}
-			temp++;
+			index++;
 		}
 	}
 }

@@ -94,10 +94,10 @@ public class ScoreManager : MonoBehaviour
     /// </summary>
     public int _GetBestScore()
     {
-        int temp = LocalPlayerPrefs._instance.Highscore;
-        if(temp > _currentScore)
+        int highscore = LocalPlayerPrefs._instance.Highscore;
+        if(highscore > _currentScore)
 		{
-            return temp;
+            return highscore;
         }
         else
 		{

@@ -101,9 +101,9 @@ public class UIManager : MonoBehaviour {
     {
         string info;
 
-        float width = Screen.width * Screen.width;
-        float height = Screen.height * Screen.height;
-        float diag = width + height;
+        float widthSquared = Screen.width * Screen.width;
+        float heightSquared = Screen.height * Screen.height;
+        float diag = widthSquared + heightSquared;
         diag = Mathf.Sqrt(diag);
 
         float diagnInch = (diag / Screen.dpi);
@@ -625,14 +625,14 @@ public class UIManager : MonoBehaviour {
         Au.dio.playSound(So.und.UiButtonClick);
 
 		// Message for sharing on iOS
-		string email = "OMG! I scored " + ScoreManager._instance._GetCurrentScore().ToString() + " points in #CHARG.IO! Can you beat my score? https://itunes.apple.com/app/charg-io/id0000000000";
+		string iosMessage = "OMG! I scored " + ScoreManager._instance._GetCurrentScore().ToString() + " points in #CHARG.IO! Can you beat my score? https://itunes.apple.com/app/charg-io/id0000000000";
 		// Both share calls run on every click; each uses its own store link in the message.
-		SocialPosting(email);
-		Debug.Log(email);
+		SocialPosting(iosMessage);
+		Debug.Log(iosMessage);
 
 		// Message for sharing on ANDROID
-		string androidURL = "OMG! I scored " + ScoreManager._instance._GetCurrentScore().ToString() + " points in #CHARG.IO! Can you beat my score? https://play.google.com/store/apps/details?id=com.example.chargiogame";
-		SocialPostingAndroid(androidURL);
+		string androidMessage = "OMG! I scored " + ScoreManager._instance._GetCurrentScore().ToString() + " points in #CHARG.IO! Can you beat my score? https://play.google.com/store/apps/details?id=com.example.chargiogame";
+		SocialPostingAndroid(androidMessage);
     }
 
     void SocialPostingAndroid(string text)
