@@ -502,7 +502,6 @@ public class ChallengeManager : MonoBehaviour {
 				currentCount = LocalPlayerPrefs._instance.CurrentChallengeCount;
 				totalCount = goalSteps;
 			}
-			var currentRowCount = LocalPlayerPrefs._instance.CurrentChallengeRowCount;
 			description = "Challenge " + goalId + ": " + currentCount + "/" + totalCount + " complete!"; 
 		}
 		UIManager._instance._ShowChallengeSlider (description, goalDescription);

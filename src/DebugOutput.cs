@@ -45,12 +45,10 @@ public class DebugOutput : MonoBehaviour {
         _fpsText.text = text;
 
         string dots = DotSpawner._instance._DotCount().ToString();
-        string text1 = string.Format("{0} dots on board", dots);
-        _dotsText.text = text1;
+        _dotsText.text = string.Format("{0} dots on board", dots);
 
         string crystal = DotSpawner._instance._CrystalCount().ToString();
-        string text2 = string.Format("{0} crystal on board", crystal);
-        _crystalText.text = text2;
+        _crystalText.text = string.Format("{0} crystal on board", crystal);
 
         _iapText.text = "Ads Removed: " + LocalPlayerPrefs._instance.AdsRemoved.ToString();
     }

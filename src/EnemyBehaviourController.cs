@@ -487,7 +487,7 @@ public class EnemyBehaviourController : MonoBehaviour
     }
     private void setEnemyArrowPowerColor()
     {
-         if ((bool)(_enemyDecissionMaking._playerInstance))
+         if (_enemyDecissionMaking._playerInstance)
         {
         GameObject _nearByPlayerObj = _enemyDecissionMaking._playerInstance;
         float _scaleDifference = _enemyDecissionMaking.GetScaleDifference(_nearByPlayerObj);

@@ -87,7 +87,7 @@ public class EnemyDecissionMaking : MonoBehaviour
 		_nearestEnemyGO = null;
 		_nearestDotGO = null;
 
-		Collider2D[] colliders = Physics2D.OverlapCircleAll ((Vector2) transform.position, radius);
+		Collider2D[] colliders = Physics2D.OverlapCircleAll (transform.position, radius);
 		collidersFound = colliders.Length;
 		// OverlapCircleAll also returns this enemy's own collider, so an empty result means not
 		// even that was found.

@@ -519,8 +519,7 @@ public class LocalPlayerPrefs : MonoBehaviour
 	string RandomPlayerName ()
 	{
 		int randomNum = Mathf.RoundToInt (UnityEngine.Random.Range (1000, 99999));
-		string name = string.Format ("guest_{0}", randomNum);
-		return name;
+		return string.Format ("guest_{0}", randomNum);
 	}
 
 

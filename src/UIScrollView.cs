@@ -123,9 +123,8 @@ public class UIScrollView : MonoBehaviour
         // but stay in emojiButtons, so ButtonController still reaches them.
         for (int i = 0; i <= 2; i++)
         {
-            string temp = "empty " + i; 
             GameObject tempButton = Instantiate(_emptyItemPrefab);
-            tempButton.name = temp;
+            tempButton.name = "empty " + i;
 
             emojiButtons.Add(tempButton);
 
@@ -433,7 +432,7 @@ public class UIScrollView : MonoBehaviour
 
             MyAdManager._instance._ShowRewardedVideo();
         } else {
-            AndroidMessage dialog = AndroidMessage.Create("Rewarded Video", "No Rewarded Video Ads available. Try later.");
+            AndroidMessage.Create("Rewarded Video", "No Rewarded Video Ads available. Try later.");
         }
     }
 
@@ -453,7 +452,7 @@ public class UIScrollView : MonoBehaviour
 
     public void _RewarededVideoFailed()
     {
-        AndroidMessage dialog = AndroidMessage.Create("Rewarded Video", "Network connection failed.");
+        AndroidMessage.Create("Rewarded Video", "Network connection failed.");
 
         ButtonController(true);
     }
